@@ -34,6 +34,7 @@ public class GameTests : Player
         Run("frames 30");
         Assert.Equal(new Vector3(0, 7, 0), Bird.position);
         Assert.Equal(0, Z("Block0"));
+        Assert.Equal("", Text("Score"));
         Assert.Equal(0, Time.timeScale);
         Run("countdown");
         Assert.True(Playing("BGM"));
