@@ -103,7 +103,7 @@ public class PlayerController : MonoBehaviour {
             //动画复原
             BirdAnim.Play("flying");
             
-            BirdStatus = "flying";
+            if (BirdStatus != "hitted") BirdStatus = "flying";
             ShowFinshedUI();
             GameOverSound.Play();
         }
@@ -241,7 +241,7 @@ public class PlayerController : MonoBehaviour {
             BirdAnim.Play("hit");
             HitSound.Play();
             // PlayScheduled takes an absolute DSP time, not a delay.
-            DeadSound.PlayScheduled(1);
+            DeadSound.PlayScheduled(AudioSettings.dspTime + 1);
             BirdStatus = "hitted";
             GeoMov.GetComponent<GeometryMove>().Pause(true);
             GameCtrl.GetComponent<GameController>().Pause(true);

@@ -47,6 +47,7 @@ public class StartAdCtrl : MonoBehaviour {
     
     public void PlayAd()
     {
+        Vungle.onAdFinishedEvent -= AddScore;
         Vungle.onAdFinishedEvent += AddScore;
         Vungle.playAd(true, string.Empty, 6);
     }

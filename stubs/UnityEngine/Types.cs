@@ -161,6 +161,12 @@ namespace UnityEngine
         public void Stop() => isPlaying = false;
     }
 
+    public static class AudioSettings
+    {
+        /// <summary>The audio clock in seconds; it runs in real time.</summary>
+        public static double dspTime => System.Environment.TickCount64 / 1000.0;
+    }
+
     /// <summary>No animation: it keeps the state last played.</summary>
     public class Animator : Behaviour
     {
