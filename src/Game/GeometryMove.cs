@@ -51,19 +51,18 @@ namespace Game
             {
                 return;
             }
-            RotateNormalTrees();
+            MoveBlocks();
         }
 
         //移动地块
-        void RotateNormalTrees()
+        void MoveBlocks()
         {
             foreach (Transform tran in transform)
             {
-                tran.Translate(Vector3.forward * Time.deltaTime * (-1) * Speed);
-                Vector3 TransCursor = tran.transform.position;
+                tran.Translate(Vector3.forward * Time.deltaTime * -Speed);
                 // With BlockSpace 70 and BlockCount 3, a block passing z = -70 jumps forward 210,
                 // keeping the spacing between blocks for exactly BlockCount blocks.
-                if (TransCursor.z < ((-1)*BlockSpace))
+                if (tran.position.z < -BlockSpace)
                 {//z轴上超出范围后归位
                     tran.Translate(Vector3.forward * BlockSpace * BlockCount);
 
