@@ -56,7 +56,7 @@ namespace Game
         /// Counts the points already announced by a sound, so each whole point plays ScoreSound
         /// once.
         /// </summary>
-        int tmpScoreValue;//暂存计时未转为分数时的实数值，用于分数显示刷新
+        int AnnouncedScore;
 
         //返回菜单
         public void BackMenu()
@@ -77,7 +77,7 @@ namespace Game
                 PlayerPrefs.SetInt("CurBirdId", 0);
             }
             GameObject CurBird = GameObject.Instantiate(Birds[PlayerPrefs.GetInt("CurBirdId")]);
-            CurBird.transform.position = Players.transform.position; ;
+            CurBird.transform.position = Players.transform.position;
             CurBird.transform.parent = Players.transform;
 
             // 获取平滑移动地块的组件
@@ -85,7 +85,7 @@ namespace Game
 
             SpeedLevel = 0;
 
-            tmpScoreValue = 0;
+            AnnouncedScore = 0;
         }
 
         // 受PauseGame控制的暂停状态
@@ -109,10 +109,9 @@ namespace Game
         // 加速方法
         void SpeedUpdate()
         {
-            // Level is score / AddSpeedGap rounded; with gap 5, score 7 gives level 1. Integer
-            // division happens before Round, so Round has no effect. A gap of 0 throws on
-            // division.
-            int SpeedLevelTmp = (int)Mathf.Round(this.GetScore() / AddSpeedGap);
+            // Level is score / AddSpeedGap in whole steps; with gap 5, score 7 gives level 1. A gap
+            // of 0 throws on division.
+            int SpeedLevelTmp = GetScore() / AddSpeedGap;
             // Only one step is added per frame, so a jump of several levels (for example after
             // DoubleScore) catches up over several frames.
             if (SpeedLevelTmp > SpeedLevel)
@@ -134,10 +133,10 @@ namespace Game
             ScoreValue += Time.deltaTime / ScoreRate[PlayerPrefs.GetInt("CurBirdId")];
             // Only one point is announced per frame, so a larger jump is played out over later
             // frames.
-            if ((int)ScoreValue > tmpScoreValue)
+            if (GetScore() > AnnouncedScore)
             {
                 ScoreSound.Play();
-                tmpScoreValue++;
+                AnnouncedScore++;
             }
 
         }
@@ -145,7 +144,7 @@ namespace Game
         //画面端广告调用的分数双倍方法
         public void DoubleScore()
         {
-            // Doubles the fractional accumulator too; tmpScoreValue lags behind, so a point sound
+            // Doubles the fractional accumulator too; AnnouncedScore lags behind, so a point sound
             // then plays each frame until it catches up.
             ScoreValue = ScoreValue * 2;
         }
@@ -164,8 +163,7 @@ namespace Game
         //得到整数分数
         public int GetScore()
         {
-            int ShowValue = (int)ScoreValue;
-            return ShowValue;
+            return (int)ScoreValue;
         }
 
         //显示结果分数
@@ -179,7 +177,6 @@ namespace Game
         {
             int TotalScore= PlayerPrefs.GetInt("TotalScore");
             PlayerPrefs.SetInt("TotalScore", TotalScore+GetScore());
-            TotalScore = PlayerPrefs.GetInt("TotalScore");
         }
 
         //添加双倍总分
@@ -189,7 +186,6 @@ namespace Game
             // Adds half the current score; meant to follow a call that already doubled it, so the
             // stored total gains the pre-doubling score once more.
             PlayerPrefs.SetInt("TotalScore", TotalScore + GetScore()/2);
-            TotalScore = PlayerPrefs.GetInt("TotalScore");
         }
 
         //显示累计总分

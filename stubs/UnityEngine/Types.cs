@@ -65,7 +65,6 @@ namespace UnityEngine
     {
         public static int Abs(int value) => Math.Abs(value);
         public static int RoundToInt(float f) => (int)Math.Round(f);
-        public static float Round(float f) => MathF.Round(f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0, 1);
     }
 
