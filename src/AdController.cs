@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 
 public class AdController : MonoBehaviour
 {
@@ -13,9 +12,9 @@ public class AdController : MonoBehaviour
 
     }
 
-    void AddScore(AdFinishedEventArgs isAdFinished)
+    void AddScore(AdFinishedEventArgs adResult)
     {
-        if (isAdFinished.IsCompletedView) {
+        if (adResult.IsCompletedView) {
             GameCtrl.GetComponent<Game.GameController>().DoubleScore();
             GameCtrl.GetComponent<Game.GameController>().ShowResultScore();
             GameCtrl.GetComponent<Game.GameController>().AddDoubleTotalScore();
@@ -30,7 +29,7 @@ public class AdController : MonoBehaviour
 
     public void PlayAd()
     {
-        Vungle.onAdFinishedEvent +=new Action<AdFinishedEventArgs>(AddScore);
+        Vungle.onAdFinishedEvent += AddScore;
         // Disabled before playback so the ad cannot be requested twice; a skipped ad leaves it
         // disabled.
         DoubleScore.SetState(UIButtonColor.State.Disabled, true);

@@ -33,9 +33,9 @@ public class StartAdCtrl : MonoBehaviour {
         }
     }
 
-    void AddScore(AdFinishedEventArgs isAdFinished)
+    void AddScore(AdFinishedEventArgs adResult)
     {
-        if (isAdFinished.IsCompletedView)
+        if (adResult.IsCompletedView)
         {//获得广告奖励
             PlayerPrefs.SetInt("TotalScore", PlayerPrefs.GetInt("TotalScore") + 10);
             TotalScore.text = "Your score " + PlayerPrefs.GetInt("TotalScore");
