@@ -69,7 +69,7 @@ public class PlayerController : MonoBehaviour {
         gyroInfo=SystemInfo.supportsGyroscope;
         FinshedUI.SetActive(false);
         gyro = Input.gyro;
-        if (gyroInfo==true)
+        if (gyroInfo)
         {
             gyro.enabled = true;
         }

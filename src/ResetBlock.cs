@@ -67,7 +67,7 @@ public class ResetBlock : MonoBehaviour
                 }
                 else
                 {
-                    cell.transform.Rotate(new Vector3(0, UnityEngine.Random.Range(0, 360), 0), Space.Self);
+                    cell.Rotate(new Vector3(0, UnityEngine.Random.Range(0, 360), 0), Space.Self);
                 }
                 
             }
@@ -86,7 +86,7 @@ public class ResetBlock : MonoBehaviour
         // replaced.
         if (Score > UnityEngine.Random.Range(0, 40))
         {
-            SourceTree.gameObject.SetActive(false);
+            SourceTree.SetActive(false);
             GameObject Cell = GameObject.Instantiate(TargetTree);
 
             Cell.transform.position = SourceTree.transform.position;

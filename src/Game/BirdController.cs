@@ -22,7 +22,7 @@ namespace Game
             for (int i = 0; i < BirdsUnlock.Count; i++)
             {
                 // UnlockLabel needs at least as many entries as BirdsUnlock.
-                UnlockLabel[i].text = "Score " + BirdsUnlock[i].ToString() + " Unlock";
+                UnlockLabel[i].text = "Score " + BirdsUnlock[i] + " Unlock";
             }
         }
 
