@@ -229,8 +229,8 @@ public class PlayerController : MonoBehaviour {
 
     void OnGUI()
     {
-        GUIStyle fontSize = new GUIStyle();
-        fontSize.fontSize = 30;
+        GUIStyle style = new GUIStyle();
+        style.fontSize = 30;
     }
 
     void OnCollisionEnter(Collision collision)
